@@ -63,6 +63,8 @@ namespace midenor
 			this.btnTool.UseVisualStyleBackColor = true;
 			this.btnTool.Click += new System.EventHandler(this.btnTool_Click);
 			this.btnTool.MouseEnter += new System.EventHandler(this.btnTool_MouseEnter);
+			this.btnTool.Enter += new System.EventHandler(this.btnTool_Enter);
+			this.btnTool.Leave += new System.EventHandler(this.btnTool_Leave);
 			// 
 			// notifyIcon1
 			// 
