@@ -37,7 +37,7 @@ namespace midenor
 			this.Name = "Splash";
 			this.ShowInTaskbar = false;
 			this.StartPosition = System.Windows.Forms.FormStartPosition.CenterScreen;
-			this.Text = "MideNor";
+			this.Text = "";
 			this.ResumeLayout(false);
 
 		}

@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using System.Xml.Linq;
+using Xunit;
+
+namespace Tests
+{
+	// bin/ のプログラムを子プロセスとして、一時 HOME と代替サーバーで起動する
+	class Run : IDisposable
+	{
+		public static readonly string BIN = Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..", "bin"));
+		public readonly string Home = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Path.GetRandomFileName())).FullName;
+		public int Port = FreePort();
+		Process server;
+
+		public string Mur(string file)
+		{
+			return Path.Combine(Home, ".config", "CyteVex", "MideNor", file);
+		}
+
+		static int FreePort()
+		{
+			TcpListener l = new TcpListener(IPAddress.Loopback, 0);
+			l.Start();
+			int port = ((IPEndPoint)l.LocalEndpoint).Port;
+			l.Stop();
+			return port;
+		}
+
+		public void Server(int area, string seed = "")
+		{
+			if (server != null && !server.HasExited)
+			{
+				server.Kill();
+				server.WaitForExit();
+			}
+			server = Start("RadioServer.exe", Port + " " + area + " " + seed);
+			server.StandardOutput.ReadLine();
+		}
+
+		public Process Start(string exe, string args = "")
+		{
+			ProcessStartInfo psi = new ProcessStartInfo("mono", exe + " " + args);
+			psi.UseShellExecute = false;
+			psi.WorkingDirectory = BIN;
+			psi.RedirectStandardOutput = true;
+			psi.EnvironmentVariables["HOME"] = Home;
+			psi.EnvironmentVariables["MONO_IOMAP"] = "all";
+			psi.EnvironmentVariables["http_proxy"] = "http://127.0.0.1:" + Port;
+			return Process.Start(psi);
+		}
+
+		public static void Until(Func<bool> done, int seconds = 40)
+		{
+			for (int i = 0; i < seconds * 5 && !done(); i++)
+			{
+				Thread.Sleep(200);
+			}
+			Assert.True(done());
+		}
+
+		public static string Xdo(string args)
+		{
+			ProcessStartInfo psi = new ProcessStartInfo("xdotool", args);
+			psi.UseShellExecute = false;
+			psi.RedirectStandardOutput = true;
+			psi.RedirectStandardError = true;
+			Process p = Process.Start(psi);
+			string s = p.StandardOutput.ReadToEnd();
+			p.WaitForExit();
+			return s.Trim();
+		}
+
+		public static bool Window(string name)
+		{
+			return Xdo("search --onlyvisible --name \"" + name + "\"") != "";
+		}
+
+		// 名前が一致するウィンドウが出たらキーを送る（メッセージボックスの応答）
+		public static void Answer(string name, string key)
+		{
+			Until(() => Window(name));
+			Thread.Sleep(700);
+			Xdo("key " + key);
+		}
+
+		// 最初の起動: 設定初期化のメッセージに OK で答え、プレーヤーの窓が開くまで待つ
+		public void FirstStart(int area, string title)
+		{
+			Server(area);
+			Start("midenor.exe");
+			Answer("^MideNor$", "Return");
+			Until(() => Window("^MideNor - " + title + "$"));
+		}
+
+		string RegFile
+		{
+			get { return Path.Combine(Home, ".mono", "registry", "CurrentUser", "software", "cytevex", "midenor", "values.xml"); }
+		}
+
+		public string Reg(string name)
+		{
+			return XDocument.Load(RegFile).Root.Elements().First(e => (string)e.Attribute("name") == name).Value;
+		}
+
+		public void SetReg(string name, string value)
+		{
+			XDocument doc = XDocument.Load(RegFile);
+			doc.Root.Elements().First(e => (string)e.Attribute("name") == name).Value = value;
+			doc.Save(RegFile);
+		}
+
+		public string[] Lines(string file)
+		{
+			return File.ReadAllLines(Mur(file), Data.SJIS);
+		}
+
+		// この HOME で動いているプロセス（子が起動したものも）をすべて終わらせる
+		public void KillAll()
+		{
+			foreach (string dir in Directory.GetDirectories("/proc").Where(d => Path.GetFileName(d).All(char.IsDigit)))
+			{
+				try
+				{
+					if (File.ReadAllText(Path.Combine(dir, "environ")).Split('\0').Contains("HOME=" + Home))
+					{
+						Process.GetProcessById(int.Parse(Path.GetFileName(dir))).Kill();
+					}
+				}
+				catch (Exception)
+				{
+				}
+			}
+			Until(() => !Window("^MideNor"), 10);
+		}
+
+		public void Dispose()
+		{
+			KillAll();
+			server = null;
+		}
+	}
+}
