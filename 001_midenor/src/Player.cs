@@ -924,6 +924,7 @@ namespace midenor
 					}
 					// A result of 1 tells the sending process that the pick was received.
 					m.Result = (IntPtr)1;
+					return;
 				}
 			}
 
