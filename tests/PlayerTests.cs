@@ -141,7 +141,7 @@ namespace Tests
 			// 0 行目の局は数字でない名前にも一致するので、未登録の名前はそれを選ばずに試す
 			TestPlayer.Prepare("2,3,4");
 			TestPlayer q = null;
-			Assert.Equal("不明局 はプリセットされていません。", TestPlayer.CloseMessageBox(() => q = TestPlayer.Open("不明局")));
+			Assert.Equal("不明局 はプリセットされていません。", TestPlayer.Answer(DialogResult.OK, () => q = TestPlayer.Open("不明局")));
 			Assert.Equal(-1, q.cmbStation.SelectedIndex);
 			q.Dispose();
 		}

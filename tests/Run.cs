@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Net;
 using System.Net.Sockets;
+using System.Text.RegularExpressions;
 using System.Threading;
 using System.Xml.Linq;
 using Xunit;
@@ -90,6 +91,19 @@ namespace Tests
 			Xdo("key " + key);
 		}
 
+		// 名前が name の窓（ボタンなど）の中央をクリックする。同名が複数あれば最前面のもの
+		public static void Click(string name)
+		{
+			ProcessStartInfo psi = new ProcessStartInfo("xwininfo", "-root -tree");
+			psi.UseShellExecute = false;
+			psi.RedirectStandardOutput = true;
+			Match m = null;
+			Until(() => (m = Regex.Match(Process.Start(psi).StandardOutput.ReadToEnd(), "\"" + name + @""": \([^)]*\)\s+(\d+)x(\d+)\S*\s+\+(-?\d+)\+(-?\d+)")).Success);
+			Func<int, int> at = i => int.Parse(m.Groups[i].Value);
+			Xdo(String.Format("mousemove {0} {1} click 1", at(3) + at(1) / 2, at(4) + at(2) / 2));
+			Thread.Sleep(500);
+		}
+
 		// 最初の起動: 設定初期化のメッセージに OK で答え、プレーヤーの窓が開くまで待つ
 		public void FirstStart(int area, string title)
 		{
@@ -121,23 +135,29 @@ namespace Tests
 			return File.ReadAllLines(Mur(file), Data.SJIS);
 		}
 
-		// この HOME で動いているプロセス（子が起動したものも）をすべて終わらせる
-		public void KillAll()
+		// この HOME で動いているプロセス（子が起動したものも）で、コマンドラインに exe を含むもの
+		public Process[] Procs(string exe)
 		{
-			foreach (string dir in Directory.GetDirectories("/proc").Where(d => Path.GetFileName(d).All(char.IsDigit)))
+			return Directory.GetDirectories("/proc").Where(d => Path.GetFileName(d).All(char.IsDigit)).Where(d =>
 			{
 				try
 				{
-					if (File.ReadAllText(Path.Combine(dir, "environ")).Split('\0').Contains("HOME=" + Home))
-					{
-						Process.GetProcessById(int.Parse(Path.GetFileName(dir))).Kill();
-					}
+					return File.ReadAllText(Path.Combine(d, "environ")).Split('\0').Contains("HOME=" + Home) && File.ReadAllText(Path.Combine(d, "cmdline")).Contains(exe);
 				}
 				catch (Exception)
 				{
+					return false;
 				}
+			}).Select(d => Process.GetProcessById(int.Parse(Path.GetFileName(d)))).ToArray();
+		}
+
+		public void KillAll()
+		{
+			foreach (Process p in Procs(""))
+			{
+				p.Kill();
+				p.WaitForExit(10000);
 			}
-			Until(() => !Window("^MideNor"), 10);
 		}
 
 		public void Dispose()

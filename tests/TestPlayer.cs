@@ -28,7 +28,7 @@ namespace Tests
 			mrLib m = Data.Station(LINES);
 			System.IO.File.Delete(m.EXT_DATA);
 			m.InitReg();
-			m.SetUse(13, 2, 1, use);
+			m.SetUse(1, 2, 1, use);
 			return m;
 		}
 
@@ -101,24 +101,59 @@ namespace Tests
 			return m;
 		}
 
-		// モーダルの MessageBox を閉じてその文を返すタイマー
-		public static string CloseMessageBox(Action action)
+		public static T Field<T>(object o, string name)
 		{
-			string text = null;
+			return (T)o.GetType().GetField(name, ANY).GetValue(o);
+		}
+
+		// action の中で開くモーダルの画面（型名 type）に、開いたところで act を行う
+		public static void WhenOpen(string type, Action<Form> act, Action action)
+		{
+			Exception error = null;
 			System.Windows.Forms.Timer t = new System.Windows.Forms.Timer();
 			t.Interval = 200;
 			t.Tick += (s, e) =>
 			{
-				foreach (Form f in Application.OpenForms.Cast<Form>().Where(f => f.GetType().Name.Contains("MessageBox")).ToArray())
+				Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Visible && x.GetType().Name == type);
+				if (f != null)
 				{
-					text = (string)f.GetType().GetField("msgbox_text", ANY).GetValue(f);
-					f.Close();
+					t.Stop();
+					try
+					{
+						act(f);
+					}
+					catch (Exception ex)
+					{
+						error = ex;
+						f.Close();
+					}
 				}
 			};
 			t.Start();
 			action();
 			t.Dispose();
+			if (error != null)
+			{
+				throw error;
+			}
+		}
+
+		// MessageBox に answer で答え、その文を返す
+		public static string Answer(DialogResult answer, Action action)
+		{
+			string text = null;
+			WhenOpen("MessageBoxForm", f =>
+			{
+				text = Field<string>(f, "msgbox_text");
+				f.Controls.OfType<Button>().First(b => b.Text == answer.ToString()).PerformClick();
+			}, action);
 			return text;
+		}
+
+		// 設定画面を btnTool_Click で開き、act の中で閉じる
+		public void Settings(Action<Setting> act)
+		{
+			WhenOpen("Setting", f => act((Setting)f), () => Call("btnTool_Click", null, EventArgs.Empty));
 		}
 	}
 }
