@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
@@ -66,16 +65,21 @@ namespace Tests
 			Assert.True(done());
 		}
 
-		public static string Xdo(string args)
+		// コマンドを実行し、その標準出力を返す
+		public static string Tool(string file, string args)
 		{
-			ProcessStartInfo psi = new ProcessStartInfo("xdotool", args);
+			ProcessStartInfo psi = new ProcessStartInfo(file, args);
 			psi.UseShellExecute = false;
 			psi.RedirectStandardOutput = true;
-			psi.RedirectStandardError = true;
 			Process p = Process.Start(psi);
 			string s = p.StandardOutput.ReadToEnd();
 			p.WaitForExit();
-			return s.Trim();
+			return s;
+		}
+
+		public static string Xdo(string args)
+		{
+			return Tool("xdotool", args).Trim();
 		}
 
 		public static bool Window(string name)
@@ -94,11 +98,8 @@ namespace Tests
 		// 名前が name の窓（ボタンなど）の中央をクリックする。同名が複数あれば最前面のもの
 		public static void Click(string name)
 		{
-			ProcessStartInfo psi = new ProcessStartInfo("xwininfo", "-root -tree");
-			psi.UseShellExecute = false;
-			psi.RedirectStandardOutput = true;
 			Match m = null;
-			Until(() => (m = Regex.Match(Process.Start(psi).StandardOutput.ReadToEnd(), "\"" + name + @""": \([^)]*\)\s+(\d+)x(\d+)\S*\s+\+(-?\d+)\+(-?\d+)")).Success);
+			Until(() => (m = Regex.Match(Tool("xwininfo", "-root -tree"), "\"" + name + @""": \([^)]*\)\s+(\d+)x(\d+)\S*\s+\+(-?\d+)\+(-?\d+)")).Success);
 			Func<int, int> at = i => int.Parse(m.Groups[i].Value);
 			Xdo(String.Format("mousemove {0} {1} click 1", at(3) + at(1) / 2, at(4) + at(2) / 2));
 			Thread.Sleep(500);

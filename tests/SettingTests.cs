@@ -1,6 +1,5 @@
 using System;
 using System.ComponentModel;
-using System.Diagnostics;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -144,10 +143,7 @@ namespace Tests
 					Btn(s, "btnNo").PerformClick();
 				});
 			}
-			ProcessStartInfo psi = new ProcessStartInfo("lnkinfo", "\"" + Path.Combine(desktop, "関東 港FM.lnk") + "\"");
-			psi.UseShellExecute = false;
-			psi.RedirectStandardOutput = true;
-			string info = Process.Start(psi).StandardOutput.ReadToEnd();
+			string info = Run.Tool("lnkinfo", "\"" + Path.Combine(desktop, "関東 港FM.lnk") + "\"");
 			Assert.Matches(@"Command line arguments\s*: 港FM\n", info);
 			Assert.Matches(@"Working directory\s*: " + Application.StartupPath, info);
 		}
