@@ -15,7 +15,6 @@ namespace RadioServer
 {
 	static class Program
 	{
-		const string SEED_URL = "http://www.radioplayer-maker.example/Station2.dat";
 		const string LIST_URL = "http://radiko.jp/v2/station/list/JP";
 
 		// 地域ごとの放送局（id, 局名）
@@ -69,7 +68,7 @@ namespace RadioServer
 				}
 				body = Encoding.UTF8.GetBytes(sb.Append("</stations>\n").ToString());
 			}
-			else if (url == SEED_URL && File.Exists(seed))
+			else if (url == new MrLibrary.mrLib().STATION_WEB && File.Exists(seed))
 			{
 				body = File.ReadAllBytes(seed);
 			}
