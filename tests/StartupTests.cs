@@ -60,7 +60,8 @@ namespace Tests
 				System.Diagnostics.Process p = r.Start("midenor.exe");
 				Run.Answer("^MideNor$", "Return");
 				Assert.True(p.WaitForExit(20000));
-				Assert.False(Run.Window("^MideNor - "));
+				// テストプロセス自身の Player（HOKKAIDO）の窓は数えない
+				Assert.False(Run.Window("^MideNor - (TOKYO|OSAKA)$"));
 			}
 		}
 	}
