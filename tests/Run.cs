@@ -154,11 +154,14 @@ namespace Tests
 
 		public void KillAll()
 		{
-			foreach (Process p in Procs(""))
+			// 孫プロセス（mrctrl2 や Launcher が起動した midenor）は init が回収するまで残る。
+			// 残ったものは Launcher の GetProcesses を落とすので、消えるまで待つ
+			Process[] procs = Procs("");
+			foreach (Process p in procs)
 			{
 				p.Kill();
-				p.WaitForExit(10000);
 			}
+			Until(() => procs.All(p => !Directory.Exists("/proc/" + p.Id)), 20);
 		}
 
 		public void Dispose()

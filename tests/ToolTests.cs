@@ -65,7 +65,7 @@ namespace Tests
 				r.Server(13);
 				Assert.True(r.Start("Launcher.exe").WaitForExit(10000));
 				Assert.Empty(r.Procs("midenor.exe"));
-				r.Start("Launcher.exe", "文化放送");
+				Assert.True(r.Start("Launcher.exe", "文化放送").WaitForExit(10000));
 				Run.Until(() => Run.Window("^MideNor - TOKYO$"));
 				Process player = r.Procs("midenor.exe").Single();
 				Assert.EndsWith("midenor.exe\0文化放送\0", File.ReadAllText("/proc/" + player.Id + "/cmdline"));
