@@ -43,8 +43,7 @@ namespace Tests
 
 				// 新しい日付のリスト: 局名で保存し、作り直したリストの番号で復元する
 				string seed = Path.Combine(r.Home, "Seed.dat");
-				string[] old = File.ReadAllLines(Path.Combine(Run.BIN, "Station2.dat"), Data.SJIS);
-				File.WriteAllLines(seed, new[] { "20270101", "東北:あたらしいFM,http://new.example/new.asx,72,1" }.Concat(old.Skip(1)), Data.SJIS);
+				File.WriteAllLines(seed, new[] { "20270101", "東北:あたらしいFM,http://new.example/new.asx,72,1" }.Concat(Seed(Path.Combine(Run.BIN, "Station2.dat"))), Data.SJIS);
 				r.SetReg("Use", "1,4,6");
 				r.Server(27, seed);
 				r.Start("midenor.exe");
