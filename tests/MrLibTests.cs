@@ -45,7 +45,7 @@ namespace Tests
 			m.MakeGroupMap("3,1");
 			Assert.Equal(new[] { "関東:D", "TBSラジオ" }, m.lstTitle);
 			Assert.Equal(new[] { 74, 13 }, m.lstGroup);
-			Assert.Equal(new[] { 2, 0 }, m.lstLine);
+			Assert.Equal(new[] { 3, 1 }, m.lstLine);
 			Assert.Equal(new[] { "http://d^1", "http://radiko.jp/#!/live/TBS" }, m.lstUrl);
 			Assert.Equal(new[] { 2, 0 }, m.lstDisp);
 		}

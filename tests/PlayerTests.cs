@@ -102,7 +102,7 @@ namespace Tests
 					return menu.Items.OfType<ToolStripMenuItem>().ToArray();
 				};
 				ToolStripMenuItem[] items = open();
-				Assert.Equal(new[] { "TBSラジオ   (0)", "文化放送   (1)", "北FM   (2)", "港FM   (3)", "停止", "非表示", "設定", "終了" }, items.Select(i => i.Text));
+				Assert.Equal(new[] { "TBSラジオ   (1)", "文化放送   (2)", "北FM   (3)", "港FM   (4)", "停止", "非表示", "設定", "終了" }, items.Select(i => i.Text));
 				Assert.Equal(new[] { true, false, false, false }, items.Take(4).Select(i => i.Checked));
 				items[2].PerformClick();
 				Assert.Equal("http://kita.example/k.asx", p.Media);
@@ -131,15 +131,15 @@ namespace Tests
 		public void CommandLineSelectsByNameOrNumber()
 		{
 			TestPlayer.Prepare();
-			foreach (var c in new[] { Tuple.Create("文化放送", 1), Tuple.Create("北FM", 2), Tuple.Create("3", 3) })
+			foreach (var c in new[] { Tuple.Create("文化放送", 1), Tuple.Create("北FM", 2), Tuple.Create("4", 3) })
 			{
-				using (TestPlayer p = TestPlayer.Open(c.Item1))
+				TestPlayer p = null;
+				Assert.Null(TestPlayer.Answer(DialogResult.OK, () => p = TestPlayer.Open(c.Item1)));
+				using (p)
 				{
 					Assert.Equal(c.Item2, p.cmbStation.SelectedIndex);
 				}
 			}
-			// 0 行目の局は数字でない名前にも一致するので、未登録の名前はそれを選ばずに試す
-			TestPlayer.Prepare("2,3,4");
 			TestPlayer q = null;
 			Assert.Equal("不明局 はプリセットされていません。", TestPlayer.Answer(DialogResult.OK, () => q = TestPlayer.Open("不明局")));
 			Assert.Equal(-1, q.cmbStation.SelectedIndex);

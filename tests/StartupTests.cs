@@ -21,6 +21,7 @@ namespace Tests
 				Assert.Equal(radiko.Concat(Seed(Path.Combine(Run.BIN, "Station2.dat"))), r.Lines("Station.dat"));
 				Assert.Equal("1,2,3,4", r.Reg("Use"));
 				Assert.Equal("13", r.Reg("UseArea"));
+				Assert.Equal(File.ReadLines(Path.Combine(Run.BIN, "Station2.dat"), Data.SJIS).First(), r.Reg("FileDate"));
 			}
 		}
 
@@ -33,7 +34,6 @@ namespace Tests
 				r.KillAll();
 				// 地域の変更: サイマル局（5: 北海道, 7: 関東）は新しい番号で残る
 				r.SetReg("Use", "1,5,7");
-				r.SetReg("FileDate", "20261201");
 				r.Server(27);
 				r.Start("midenor.exe");
 				Run.Until(() => Run.Window("^MideNor - OSAKA$"));

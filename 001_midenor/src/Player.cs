@@ -331,8 +331,6 @@ namespace midenor
 		private void SelectStation(string sParam)
 		{
 			int iParam = 0;
-			// A non-numeric parameter leaves iParam at 0, which also matches a station whose line
-			// number is 0.
 			Int32.TryParse(sParam, out iParam);
 
 			bool bFound = false;

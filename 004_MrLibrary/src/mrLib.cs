@@ -91,7 +91,6 @@ namespace MrLibrary
 			SetReg("TopMost", 0);
 			SetReg("Offset", sPair);
 			SetReg("Size", sSize);
-			SetReg("FileDate", "");
 			SetUse(-1, 0, 1, "");
 		}
 
@@ -240,7 +239,7 @@ namespace MrLibrary
 				string[] sStr = lines[id - 1].Split(',');
 				lstTitle.Add(sStr[0]);
 				lstGroup.Add(int.Parse(sStr[2]));
-				lstLine.Add(id - 1);
+				lstLine.Add(id);
 				lstUrl.Add(sStr[1].Contains("://") ? sStr[1] : RADIKO_LIVE + sStr[1]);
 				lstDisp.Add(int.Parse(sStr[3]));
 			}
