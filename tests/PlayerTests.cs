@@ -131,19 +131,15 @@ namespace Tests
 		public void CommandLineSelectsByNameOrNumber()
 		{
 			TestPlayer.Prepare();
-			foreach (var c in new[] { Tuple.Create("文化放送", 1), Tuple.Create("北FM", 2), Tuple.Create("4", 3) })
+			foreach (var c in new[] { Tuple.Create("文化放送", 1, (string)null), Tuple.Create("北FM", 2, (string)null), Tuple.Create("4", 3, (string)null), Tuple.Create("不明局", -1, "不明局 はプリセットされていません。") })
 			{
 				TestPlayer p = null;
-				Assert.Null(TestPlayer.Answer(DialogResult.OK, () => p = TestPlayer.Open(c.Item1)));
+				Assert.Equal(c.Item3, TestPlayer.Answer(DialogResult.OK, () => p = TestPlayer.Open(c.Item1)));
 				using (p)
 				{
 					Assert.Equal(c.Item2, p.cmbStation.SelectedIndex);
 				}
 			}
-			TestPlayer q = null;
-			Assert.Equal("不明局 はプリセットされていません。", TestPlayer.Answer(DialogResult.OK, () => q = TestPlayer.Open("不明局")));
-			Assert.Equal(-1, q.cmbStation.SelectedIndex);
-			q.Dispose();
 		}
 
 		[StructLayout(LayoutKind.Sequential)]
