@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Text;
 using MrLibrary;
@@ -13,9 +12,6 @@ namespace Tests
 
 		public static mrLib Station(params string[] lines)
 		{
-			// Setting_Load は STATION_DATA の StreamReader を閉じないので、GC で手放させてから書く
-			GC.Collect();
-			GC.WaitForPendingFinalizers();
 			mrLib m = new mrLib();
 			Directory.CreateDirectory(Path.GetDirectoryName(m.STATION_DATA));
 			File.WriteAllLines(m.STATION_DATA, lines, SJIS);

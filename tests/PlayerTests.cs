@@ -131,13 +131,14 @@ namespace Tests
 		public void CommandLineSelectsByNameOrNumber()
 		{
 			TestPlayer.Prepare();
-			foreach (var c in new[] { Tuple.Create("文化放送", 1, (string)null), Tuple.Create("北FM", 2, (string)null), Tuple.Create("4", 3, (string)null), Tuple.Create("不明局", -1, "不明局 はプリセットされていません。") })
+			foreach (var c in new[] { Tuple.Create("文化放送", 1, (string)null), Tuple.Create("北FM", 2, (string)null), Tuple.Create("4", 3, (string)null), Tuple.Create("不明局", 0, "不明局 はプリセットされていません。") })
 			{
 				TestPlayer p = null;
 				Assert.Equal(c.Item3, TestPlayer.Answer(DialogResult.OK, () => p = TestPlayer.Open(c.Item1)));
 				using (p)
 				{
 					Assert.Equal(c.Item2, p.cmbStation.SelectedIndex);
+					p.Call("notifyIcon1_MouseMove", null, null);
 				}
 			}
 		}

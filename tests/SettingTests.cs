@@ -86,10 +86,14 @@ namespace Tests
 		public void BackupAndRestoreTheTickedNames()
 		{
 			mrLib m = TestPlayer.Prepare("1,3");
+			File.Delete(m.BACKUP_DATA);
 			using (TestPlayer p = TestPlayer.Open())
 			{
 				p.Settings(s =>
 				{
+					// 保存前の復元はチェックを変えない
+					TestPlayer.Answer(DialogResult.Yes, () => Btn(s, "btnRestore").PerformClick());
+					Assert.Equal(new[] { "TBSラジオ", "北海道:北FM" }, Ticked(s));
 					Assert.Equal("選局リストを保存しますか？", TestPlayer.Answer(DialogResult.Yes, () => Btn(s, "btnBackup").PerformClick()));
 					Assert.Equal("TBSラジオ\n北海道:北FM\n", File.ReadAllText(m.BACKUP_DATA, Data.SJIS));
 					Tick(s.cklistGroup[0], 1, true);

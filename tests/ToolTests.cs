@@ -70,6 +70,12 @@ namespace Tests
 				Process player = r.Procs("midenor.exe").Single();
 				Assert.EndsWith("midenor.exe\0文化放送\0", File.ReadAllText("/proc/" + player.Id + "/cmdline"));
 				Assert.False(Run.Window("^MideNor$"));
+				// 空白を含む局名は一つの引数のまま渡る
+				r.KillAll();
+				r.Server(13);
+				Assert.True(r.Start("Launcher.exe", "\"文化 放送\"").WaitForExit(10000));
+				Run.Until(() => r.Procs("midenor.exe").Length == 1);
+				Assert.EndsWith("midenor.exe\0文化 放送\0", File.ReadAllText("/proc/" + r.Procs("midenor.exe").Single().Id + "/cmdline"));
 			}
 		}
 	}

@@ -368,6 +368,12 @@ namespace midenor
 			{
 				string sMsg = sParam.Trim() + " はプリセットされていません。";
 				MessageBox.Show(sMsg, "MideNor");
+				// 起動時の引数で局が決まらなければ先頭の局にする
+				if (giSelect == -1)
+				{
+					giSelect = 0;
+					cmbStation.SelectedIndex = giSelect;
+				}
 			}
 			return;
 		}
@@ -536,7 +542,7 @@ namespace midenor
 				this.cmbStation.DropDownWidth = this.cmbStation.Width;
 			}
 
-			cmbStation.CreateGraphics();
+			cmbStation.CreateGraphics().Dispose();
 			int maxLength = 0;
 			foreach (string str in cmbStation.Items)
 			{
@@ -978,6 +984,7 @@ namespace midenor
 				{
 					maxLength = (int)Math.Max(maxLength, g.MeasureString(str, cmbStation.Font).Width);
 				}
+				g.Dispose();
 				cmbStation.DropDownWidth = maxLength;
 			}
 		}

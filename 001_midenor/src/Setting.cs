@@ -355,6 +355,8 @@ namespace midenor
 				cklistGroup[i].CheckOnClick = true;
 				cklistGroup[i].BringToFront();
 				cklistGroup[i].SelectedIndexChanged += new EventHandler(cklistGroup_SelectedIndexChanged);
+				// スペースキーのチェック切替では SelectedIndexChanged が来ない
+				cklistGroup[i].KeyUp += new KeyEventHandler(cklistGroup_SelectedIndexChanged);
 				gpbStation.Controls.Add(cklistGroup[i]);
 			}
 
@@ -380,6 +382,7 @@ namespace midenor
 				cklistGroup[ign].Items.Add(sStr[0]);
 				geti++;
 			}
+			cReader.Close();
 
 			// 局IDの分解
 			int[] iArray = CMrLib.StrDimToIntDim(gsUseId.Split(','));
@@ -622,6 +625,11 @@ namespace midenor
 			if(res == DialogResult.Yes)
 			{
 				mrLib CMrLib = new mrLib();
+				// 保存した選局リストがなければ今のチェックのままにする
+				if (!File.Exists(CMrLib.BACKUP_DATA))
+				{
+					return;
+				}
 				ArrayList St = new ArrayList();
 				for (int i = 0; i < GROUP_MAX; i++)
 				{
@@ -647,15 +655,15 @@ namespace midenor
 				int k = 0;
 				int igi = 1;
 				// igi counts station lines from 1 to match the id format in gsUse; each line
-				// containing a saved name contributes its number.
+				// whose station name is a saved name contributes its number.
 				while (sReader.Peek() > -1)
 				{
 					string sLine = sReader.ReadLine();
 					string[] sStr = sLine.Split(',');
-					for(int i = k; i < sStation.Length; i++)
+					for(int i = 0; i < sStation.Length; i++)
 					{
 						string tk = sStation[i].TrimEnd('\n');
-						if (sLine.IndexOf(tk) > -1)
+						if (sStr[0] == tk)
 						{
 							sid = sid + igi.ToString() + ",";
 							k++;

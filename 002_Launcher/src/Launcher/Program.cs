@@ -70,7 +70,7 @@ namespace Launcher
             {
                 string cmdline = "";
                 for (int i=1; i<args.Length; i++)
-                    cmdline += args[i] + " ";
+                    cmdline += "\"" + args[i] + "\" ";
                 Process.Start("midenor.exe", cmdline.Trim());
             }
         }
