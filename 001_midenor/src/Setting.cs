@@ -652,7 +652,6 @@ namespace midenor
 				cReader.Close();
 				string[] sStation = (string[])St.ToArray(typeof(string));
 				StreamReader sReader = new StreamReader(CMrLib.STATION_DATA, System.Text.Encoding.GetEncoding("Shift_JIS"));
-				int k = 0;
 				int igi = 1;
 				// igi counts station lines from 1 to match the id format in gsUse; each line
 				// whose station name is a saved name contributes its number.
@@ -666,7 +665,6 @@ namespace midenor
 						if (sStr[0] == tk)
 						{
 							sid = sid + igi.ToString() + ",";
-							k++;
 						}
 					}
 					igi++;
