@@ -618,9 +618,8 @@ namespace midenor
 		
 		protected override bool ProcessCmdKey(ref Message msg, Keys keyData)
 		{
-			// Keys.Back | Keys.LButton has the same value as Keys.Tab, so this matches Ctrl+Tab
-			// and moves focus back to the station list.
-			if (keyData == (Keys.Control | Keys.Back | Keys.LButton))
+			// Ctrl+Tab moves focus back to the station list.
+			if (keyData == (Keys.Control | Keys.Tab))
 			{
 				this.cmbStation.Focus();
 				return true;
@@ -654,18 +653,17 @@ namespace midenor
 				}
 			}
 
-			// Keys.Space | Keys.RButton equals Keys.Next, so Ctrl+PageDown raises the horizontal
-			// offset of the current group. The x offset has no upper limit.
-			if (keyData == (Keys.Control | Keys.Space | Keys.RButton))
+			// Ctrl+PageDown raises the horizontal offset of the current group. The x offset has no
+			// upper limit.
+			if (keyData == (Keys.Control | Keys.Next))
 			{
 				this.gOffset[giGroup].x++;
 				IE_Scroll(gOffset[giGroup].x, gOffset[giGroup].y);
 				return true;
 			}
 
-			// Keys.Space | Keys.LButton equals Keys.Prior, so Ctrl+PageUp lowers it, never below
-			// 0.
-			if (keyData == (Keys.Control | Keys.Space | Keys.LButton))
+			// Ctrl+PageUp lowers it, never below 0.
+			if (keyData == (Keys.Control | Keys.Prior))
 			{
 				if (this.gOffset[giGroup].x > 0)
 				{
