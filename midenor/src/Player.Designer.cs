@@ -131,10 +131,10 @@ namespace midenor
 			this.Name = "Player";
 			this.Text = "MideNor";
 			this.Activated += new System.EventHandler(this.Player_Activated);
-			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Form1_FormClosing);
+			this.FormClosing += new System.Windows.Forms.FormClosingEventHandler(this.Player_FormClosing);
 			this.Load += new System.EventHandler(this.Player_Load);
 			this.Shown += new System.EventHandler(this.Player_Shown);
-			this.Resize += new System.EventHandler(this.Form1_Resize);
+			this.Resize += new System.EventHandler(this.Player_Resize);
 			((System.ComponentModel.ISupportInitialize)(this.axWindowsMediaPlayer1)).EndInit();
 			this.ResumeLayout(false);
 

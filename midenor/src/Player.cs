@@ -140,13 +140,13 @@ namespace midenor
 				gbTopMost = false;
 			}
 			TopMost = gbTopMost;
-			string sDispMode = (string)rk.GetValue("Offset");
+			string sDispOffset = (string)rk.GetValue("Offset");
 			string sDispSize = (string)rk.GetValue("Size");
 
 			int iUA = (int)rk.GetValue("UseArea");
 			rk.Close();
 				// Offsets and sizes are loaded before PlayJob so the first resize finds them.
-				SetDispStat(iUA, sDispMode, sDispSize);	//オフセットとサイズ決定
+				SetDispStat(iUA, sDispOffset, sDispSize);	//オフセットとサイズ決定
 			
 			PlayJob();
 			this.Visible = gbVisible;
@@ -198,20 +198,20 @@ namespace midenor
 			this.cmbStation.SelectedIndex = giSelect;
 		}
 		
-		private void SetDispStat(int iUA, string sDispMode, string sDispSize)
+		private void SetDispStat(int iUA, string sDispOffset, string sDispSize)
 		{
 			// iUA indexes this table: 1 to 47 for the regions, 0 for "ERROR".
-			string[] p = new string[]{"ERROR", "HOKKAIDO", "AOMORI", "IWATE", "MIYAGI", "AKITA", "YAMAGATA", "FUKUSHIMA", 
+			string[] sAreaName = new string[]{"ERROR", "HOKKAIDO", "AOMORI", "IWATE", "MIYAGI", "AKITA", "YAMAGATA", "FUKUSHIMA", 
 				"IBARAKI", "TOCHIGI", "GUNMA", "SAITAMA", "CHIBA", "TOKYO", "KANAGAWA", "NIIGATA", "TOYAMA", "ISHIKAWA", 
 				"FUKUI", "YAMANASHI", "NAGANO", "GIFU", "SHIZUOKA", "AICHI", "MIE", "SHIGA", "KYOTO", "OSAKA", "HYOGO", 
 				"NARA", "WAKAYAMA", "TOTTORI", "SHIMANE", "OKAYAMA", "HIROSHIMA", "YAMAGUCHI", "TOKUSHIMA", "KAGAWA", 
 				"EHIME", "KOUCHI", "FUKUOKA", "SAGA", "NAGASAKI", "KUMAMOTO", "OHITA", "MIYAZAKI", "KAGOSHIMA", "OKINAWA" };
 	//フォームにタイトルを表示する
-			this.Text = "MideNor - " + p[iUA];
+			this.Text = "MideNor - " + sAreaName[iUA];
 
 			// Each value holds six "x y" pairs separated by commas, in the format My_SetReg
 			// writes, such as "0 0,10 5,0 0,0 0,0 0,0 0".
-			string[] offsetstr = sDispMode.Split(',');
+			string[] offsetstr = sDispOffset.Split(',');
 
 			for (int i = 0; i < DISP_MAX; i++)
 			{
@@ -248,13 +248,13 @@ namespace midenor
 					// "A,B,C" gives title "A,B" and URL "C". A line starting or ending with a
 					// comma is skipped. A line without any comma gets "(No Title)", and an empty
 					// line is dropped by the check below.
-					int x = sLine.LastIndexOf(',');
-					if (x > 0 && x < sLine.Length - 1)
+					int iComma = sLine.LastIndexOf(',');
+					if (iComma > 0 && iComma < sLine.Length - 1)
 					{
-						sTitle = sLine.Substring(0, x);
-						sUrl = sLine.Substring(x + 1);
+						sTitle = sLine.Substring(0, iComma);
+						sUrl = sLine.Substring(iComma + 1);
 					}
-					else if (x == -1)
+					else if (iComma == -1)
 					{
 						sTitle = "(No Title)";
 						sUrl = sLine;
@@ -516,12 +516,12 @@ namespace midenor
 			cmbStation_SelectedValueChanged(sender, e);
 		}
 
-		private void Form1_Resize(object sender, EventArgs e)
+		private void Player_Resize(object sender, EventArgs e)
 		{
 			My_Resize();
 		}
 
-		private void Form1_FormClosing(object sender, FormClosingEventArgs e)
+		private void Player_FormClosing(object sender, FormClosingEventArgs e)
 		{
 //リサイズ値を保管
 			gSize[giGroup].Width = this.Width;
@@ -809,14 +809,14 @@ namespace midenor
 			}
 			giSelectOff = giSelect;
 
-			// Station items fill 0..a-1 and the separator sits at a. Everything after it is the
-			// four items appended on the previous opening, which are removed here and added again
-			// below. With 10 stations and 15 items, four are removed.
-			int a = this.cmbStation.Items.Count;
-			int b = this.contextMenu.Items.Count;
-			for (int c = a + 1; c < b; c++)
+			// Station items fill 0..iStationCount-1 and the separator sits at iStationCount.
+			// Everything after it is the four items appended on the previous opening, which are
+			// removed here and added again below. With 10 stations and 15 items, four are removed.
+			int iStationCount = this.cmbStation.Items.Count;
+			int iItemCount = this.contextMenu.Items.Count;
+			for (int i = iStationCount + 1; i < iItemCount; i++)
 			{
-				contextMenu.Items.RemoveAt(a + 1);
+				contextMenu.Items.RemoveAt(iStationCount + 1);
 			}
 			ToolStripMenuItem psItem = new ToolStripMenuItem("停止", null, new System.EventHandler(PlayPause));
 			psItem.Checked = !gPlay;
