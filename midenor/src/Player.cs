@@ -165,8 +165,7 @@ namespace midenor
 //シミュ枠表示なし
 				if (!gbSimulAreaDisplay && gmL.lstGroup[j] >= SIMUL_AREA_SHIFT)
 				{
-					string sSrc = (string)gmL.lstTitle[j];
-					string[] lstTitle = sSrc.Split(':');
+					string[] lstTitle = gmL.lstTitle[j].Split(':');
 					sTitle = lstTitle[1];
 				}
 //コンボボックスに局名を追加
@@ -191,7 +190,7 @@ namespace midenor
 			contextMenu.Items.Add("-");
 			this.cmbStation.DropDownStyle = ComboBoxStyle.DropDownList;
 //コンボボックスで指定された番地が存在しなければ0にする。				
-			if (this.cmbStation.Items.Count - 1 < (int)giSelect)
+			if (this.cmbStation.Items.Count - 1 < giSelect)
 			{
 				giSelect = 0;
 			}
@@ -215,7 +214,7 @@ namespace midenor
 
 			for (int i = 0; i < DISP_MAX; i++)
 			{
-				string[] strValues = (string[])offsetstr[i].Split(' ');
+				string[] strValues = offsetstr[i].Split(' ');
 				gOffset[i].x = int.Parse(strValues[0]);
 				gOffset[i].y = int.Parse(strValues[1]);
 			}
@@ -224,7 +223,7 @@ namespace midenor
 			
 			for (int i = 0; i < DISP_MAX; i++)
 			{
-				string[] strValues = (string[])sizestr[i].Split(' ');
+				string[] strValues = sizestr[i].Split(' ');
 				gSize[i].Width = int.Parse(strValues[0]);
 				gSize[i].Height = int.Parse(strValues[1]);
 			}
@@ -342,8 +341,8 @@ namespace midenor
 				int iLine = gmL.lstLine[i];
 				string[] strValues;
 
-				string sTitle = (string)gmL.lstTitle[i];
-				strValues = (string[])sTitle.Split(':');
+				string sTitle = gmL.lstTitle[i];
+				strValues = sTitle.Split(':');
 				
 				string sComp;
 				if (strValues.Length == 1)
@@ -409,7 +408,7 @@ namespace midenor
 				this.Height = gSize[giGroup].Height;
 				My_Browse(gmL.lstUrl[giSelect]);		//指定URLに遷移
 
-				string sText = (string)cmbStation.SelectedItem.ToString();
+				string sText = cmbStation.SelectedItem.ToString();
 				if (sText.Length > CONTEXT_LEN)
 				{
 					sText = sText.Substring(0, CONTEXT_LEN);
@@ -572,7 +571,7 @@ namespace midenor
 
 			// The station is remembered by its text so it can be found again after the list is
 			// rebuilt. If it is gone, the first station is used.
-			string sCom = (string)cmbStation.SelectedItem.ToString();
+			string sCom = cmbStation.SelectedItem.ToString();
 			Setting infoForm = new Setting(this);
 
 			gbSetingForm = true;
@@ -779,8 +778,7 @@ namespace midenor
 				gSize[0].Width, gSize[0].Height, gSize[1].Width, gSize[1].Height, gSize[2].Width, gSize[2].Height,
 				gSize[3].Width, gSize[3].Height, gSize[4].Width, gSize[4].Height, gSize[5].Width, gSize[5].Height);
 			rk.SetValue("Size", Size);
-			int iVol = axWindowsMediaPlayer1.settings.volume;
-			rk.SetValue("Volume", iVol);
+			rk.SetValue("Volume", axWindowsMediaPlayer1.settings.volume);
 			rk.SetValue("Use", gsUse);
 			rk.SetValue("WebDisplay", (gWebDisplay) ? 1 : 0);
 			rk.SetValue("SimulAreaDisplay", (gbSimulAreaDisplay) ? 1 : 0);
@@ -796,13 +794,13 @@ namespace midenor
 				// checked item is rebuilt unchecked first and the current one checked second, so
 				// when both indexes are equal the check survives.
 				contextMenu.Items.RemoveAt(giSelectOff);
-				ToolStripMenuItem itemOff = new ToolStripMenuItem(gmL.lstContext[giSelectOff].ToString(), null, new System.EventHandler(contextMenu_Item));
+				ToolStripMenuItem itemOff = new ToolStripMenuItem(gmL.lstContext[giSelectOff], null, new System.EventHandler(contextMenu_Item));
 				itemOff.Name = giSelectOff.ToString();
 				itemOff.Checked = false;
 				contextMenu.Items.Insert(giSelectOff, itemOff);
 				
 				contextMenu.Items.RemoveAt(giSelect);
-				ToolStripMenuItem item = new ToolStripMenuItem(gmL.lstContext[giSelect].ToString(), null, new System.EventHandler(contextMenu_Item));
+				ToolStripMenuItem item = new ToolStripMenuItem(gmL.lstContext[giSelect], null, new System.EventHandler(contextMenu_Item));
 				item.Name = giSelect.ToString();
 				item.Checked = true;
 				contextMenu.Items.Insert(giSelect, item);
@@ -866,7 +864,7 @@ namespace midenor
 		{
 			// The tooltip is cut to CONTEXT_LEN characters. 50 plus " - 停止" makes 55, which stays
 			// under the 63-character limit of NotifyIcon.Text.
-			string sText = (string)gmL.lstContext[giSelect];
+			string sText = gmL.lstContext[giSelect];
 			if (sText.Length > CONTEXT_LEN)
 			{
 				sText = sText.Substring(0, CONTEXT_LEN);
@@ -912,8 +910,7 @@ namespace midenor
 				// to base.WndProc.
 				if (!gbSetingForm)
 				{
-					COPYDATASTRUCT cds = new COPYDATASTRUCT();
-					cds = (COPYDATASTRUCT)Marshal.PtrToStructure(m.LParam, typeof(COPYDATASTRUCT));
+					COPYDATASTRUCT cds = (COPYDATASTRUCT)Marshal.PtrToStructure(m.LParam, typeof(COPYDATASTRUCT));
 					if (cds.cbData > 0)
 					{
 						Byte[] bytes = new byte[cds.cbData];
@@ -952,7 +949,7 @@ namespace midenor
 				// For this system command the window goes to the tray instead of closing.
 				// gbVisible is forced true so My_DispHide takes its hiding branch and stores the
 				// current size; returning skips base.WndProc.
-				if ((IntPtr)m.WParam == (IntPtr)0xF060)
+				if (m.WParam == (IntPtr)0xF060)
 				{
 					gbVisible = true;
 					My_DispHide();
