@@ -521,22 +521,21 @@ namespace midenor
 		private void btnYes_Click(object sender, System.EventArgs e)
 		{
 			mrLib CMrLib = new mrLib();
-			string gsSetId = "";
+			string sSetId = "";
 			for (int i = 0; i < GROUP_MAX; i++)
 			{
 				int sc = cklistGroup[i].Items.Count;
-				int cc = cklistGroup[i].CheckedItems.Count;
 				for (int j = 0; j < sc; j++)
 				{
 					if (cklistGroup[i].GetItemChecked(j))
 					{
 						int ii = CMrLib.IsLine(i, j);
-						gsSetId = gsSetId + ii.ToString() + ",";
+						sSetId = sSetId + ii.ToString() + ",";
 					}
 				}
 			}
 			// Trailing comma removed; with nothing checked this gives "".
-			PF.gsUse = gsSetId.TrimEnd(new char[]{','});
+			PF.gsUse = sSetId.TrimEnd(new char[]{','});
 			PF.gWebDisplay = ckWebDisplay.Checked;
 
 			PF.gbSimulAreaDisplay = ckSimulAreaDisp.Checked;
@@ -661,8 +660,8 @@ namespace midenor
 					string[] sStr = sLine.Split(',');
 					for(int i = 0; i < sStation.Length; i++)
 					{
-						string tk = sStation[i].TrimEnd('\n');
-						if (sStr[0] == tk)
+						string sName = sStation[i].TrimEnd('\n');
+						if (sStr[0] == sName)
 						{
 							sid = sid + igi.ToString() + ",";
 						}
@@ -732,11 +731,11 @@ namespace midenor
 		// ショートカットを作成ボタンを押した時
 		private void btnMakeShortcut_Click(object sender, System.EventArgs e)
 		{
-			string gsSId = PF.cmbStation.Text;
+			string sStationTitle = PF.cmbStation.Text;
 			// ':' is not allowed in file names. Example: "A:B" gives "A B.lnk" with argument "B".
 			// Only the second part is passed when there are more colons.
-			string lnkName = gsSId.Replace(':', ' ');
-			string[] sStationName = gsSId.Split(':');
+			string lnkName = sStationTitle.Replace(':', ' ');
+			string[] sStationName = sStationTitle.Split(':');
 			string sChannelName;
 			if (sStationName.Length == 1)
 			{
