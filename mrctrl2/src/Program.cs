@@ -24,13 +24,13 @@ namespace mrctrl2
 	 }
 
          // GetCommandLineArgs puts the executable path at index 0, so args[1] is the first real
-         // argument; "1" here only matters when a forced reset ("2") is not already pending.
-         if (ctrlParam1 != "2" && argc>1 && args[1]=="1") {
-	    ctrlParam1 = "1";
+         // argument; "1" here only matters when a forced reset (CTRL_INIT) is not already pending.
+         if (ctrlParam1 != mr.CTRL_INIT && argc>1 && args[1]=="1") {
+	    ctrlParam1 = mr.CTRL_QUERY;
 	 }
 
-	 // A missing registry key or a pending "2" skips the question and always resets.
-	 if (!mr.CheckRegKey() || ctrlParam1=="2") {
+	 // A missing registry key or a pending CTRL_INIT skips the question and always resets.
+	 if (!mr.CheckRegKey() || ctrlParam1==mr.CTRL_INIT) {
 	    MessageBox.Show("仕様変更のため設定を初期化します。", "MideNor");
 	    mr.InitReg();
 	    mr.SetCtrlParam1(mr.CTRL_NONE);
