@@ -163,9 +163,9 @@ namespace midenor
                 string text = sr.ReadToEnd();
                 sr.Close();
                 st.Close();
-                string[] lang = text.Split('"');
-                lang[1] = lang[1].Remove(0, 2);
-                if (!int.TryParse(lang[1], out nowarea))
+                string[] areastr = text.Split('"');
+                areastr[1] = areastr[1].Remove(0, 2);
+                if (!int.TryParse(areastr[1], out nowarea))
                 {
                     nowarea = 0;
                 }
