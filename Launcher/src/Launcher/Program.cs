@@ -49,7 +49,6 @@ namespace Launcher
                     for (int i=1; i<args.Length; i++)
                         cmdline += args[i] + " ";
 
-                    Process current = Process.GetCurrentProcess();
                     IntPtr pTo = process.MainWindowHandle;
                     // Trim drops the space added after the last argument, so "a b " becomes "a b".
                     string tdata = cmdline.Trim();
