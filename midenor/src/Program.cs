@@ -50,7 +50,7 @@ namespace midenor
                 {
                     //放送局リストの取得
                     System.Net.WebClient wc2 = new System.Net.WebClient();
-                    wc2.DownloadFile(mrlib.STATION_WEB, MUR_PATH + "\\Seed2.dat");
+                    wc2.DownloadFile(mrlib.STATION_WEB, mrlib.STATION_SEED);
                     wc2.Dispose();
 
                     StreamReader stationsr2 = new StreamReader(mrlib.STATION_SEED, Encoding.GetEncoding("Shift_JIS"));
