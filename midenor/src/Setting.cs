@@ -371,16 +371,16 @@ namespace midenor
 			btnMakeShortcut.Text = PF.cmbStation.Text + "\n\nショートカット作成";
 
 			StreamReader cReader = new StreamReader(CMrLib.STATION_DATA, Encoding.GetEncoding("Shift_JIS"));
-			int geti = 0;
+			int iLine = 0;
 			while (cReader.Peek() > -1)
 			{
 				string sLine = cReader.ReadLine();
 				string[] sStr = sLine.Split(',');
-				int ign = CMrLib.IsGroup(geti);
+				int iGroup = CMrLib.IsGroup(iLine);
 				// Items are appended in file order, so position j in group i stays tied to one
 				// data line, which btnYes_Click maps back through IsLine.
-				cklistGroup[ign].Items.Add(sStr[0]);
-				geti++;
+				cklistGroup[iGroup].Items.Add(sStr[0]);
+				iLine++;
 			}
 			cReader.Close();
 
@@ -391,9 +391,9 @@ namespace midenor
 				int index = 0;
 				// Station ids in gsUse are 1-based line numbers of STATION_DATA, so subtract one
 				// before mapping to a group and an index within it.
-				int ign = CMrLib.IsGroup(iArray[i] - 1, ref index);
-				cklistGroup[ign].SetItemChecked(index, true);
-				ReplaceCheckBox(ign);
+				int iGroup = CMrLib.IsGroup(iArray[i] - 1, ref index);
+				cklistGroup[iGroup].SetItemChecked(index, true);
+				ReplaceCheckBox(iGroup);
 			}
 
 			ckWebDisplay.Checked = PF.gWebDisplay;
@@ -529,8 +529,8 @@ namespace midenor
 				{
 					if (cklistGroup[i].GetItemChecked(j))
 					{
-						int ii = CMrLib.IsLine(i, j);
-						sSetId = sSetId + ii.ToString() + ",";
+						int iStationId = CMrLib.IsLine(i, j);
+						sSetId = sSetId + iStationId.ToString() + ",";
 					}
 				}
 			}
@@ -651,8 +651,8 @@ namespace midenor
 				cReader.Close();
 				string[] sStation = (string[])St.ToArray(typeof(string));
 				StreamReader sReader = new StreamReader(CMrLib.STATION_DATA, System.Text.Encoding.GetEncoding("Shift_JIS"));
-				int igi = 1;
-				// igi counts station lines from 1 to match the id format in gsUse; each line
+				int iStationId = 1;
+				// iStationId counts station lines from 1 to match the id format in gsUse; each line
 				// whose station name is a saved name contributes its number.
 				while (sReader.Peek() > -1)
 				{
@@ -663,10 +663,10 @@ namespace midenor
 						string sName = sStation[i].TrimEnd('\n');
 						if (sStr[0] == sName)
 						{
-							sid = sid + igi.ToString() + ",";
+							sid = sid + iStationId.ToString() + ",";
 						}
 					}
-					igi++;
+					iStationId++;
 				}
 				sReader.Close();
 				sid = sid.TrimEnd(',');
@@ -675,9 +675,9 @@ namespace midenor
 				for (int i = 0; i < iAllArray.Length; i++)
 				{
 					int index = 0;
-					int ign = CMrLib.IsGroup(iAllArray[i] - 1, ref index);
-					cklistGroup[ign].SetItemChecked(index, true);
-					ReplaceCheckBox(ign);
+					int iGroup = CMrLib.IsGroup(iAllArray[i] - 1, ref index);
+					cklistGroup[iGroup].SetItemChecked(index, true);
+					ReplaceCheckBox(iGroup);
 				}
 			}
 		}
