@@ -83,7 +83,7 @@ namespace midenor
 			this.axWindowsMediaPlayer1.settings.volume = (int)rk.GetValue("Volume");			this.Left = (int)rk.GetValue("Left");
 			this.Top = (int)rk.GetValue("Top");
 			gsArgs = Environment.GetCommandLineArgs();
-			foreach (string sAry in gsArgs)
+			foreach (string sArg in gsArgs)
 			{
 				giArgs++;
 			}
